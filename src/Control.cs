@@ -82,7 +82,7 @@ public class Control : MonoBehaviour
     public tk2dClippedSprite JinDun;
     static float devShan = 0, lastDevScore = 0, thisDevScore = 500;
 
-    static int score = 0, startScore = 0, size = 6, maxScore = 0;
+    static int score = 0, startScore = 0, size = 5, maxScore = 0;
     public static int level = 1;
     static bool over = false, jixu = false, daduan = false, denglibao = false, jinyin = false;
     public static bool pass = false, isChange = false, hasGuanYu = false;
@@ -96,7 +96,7 @@ public class Control : MonoBehaviour
         Grid.H = GRID.transform.lossyScale.y * 155 * 0.35f * 1.2f;
         Grid.Parent = transform;
         Grid.GRID = GRID;
-        // The grid side is always odd: size 6 gives 11, and the clamped range 1..9 gives 1..17.
+        // The grid side is always odd: size 5 gives 9, and the clamped range 1..9 gives 1..17.
         Grid.Reset(size * 2 - 1);
         maxScore = (int)PlayerPrefsX.GetLong("MaxScore");
         Instance.MaxScoreInfo.text = maxScore.ToString();

@@ -384,7 +384,7 @@ public class Plan : tk2dUIDragItem
                 list.AddRange(grids);
                 // mi counts the lines cleared so far. Each one gets its own sound step and a 0.2 s
                 // stagger.
-                TIMER.Do(Control.PlayAudio(Global.AudioType.dredge999 + mi), 0.2f * mi);
+                TIMER.Do(Control.PlayAudio(Global.AudioType.row1 + mi), 0.2f * mi);
                 if (isSam)
                 {
                     TIMER.Do(Control.PlayAudio(Global.AudioType.unbelievable), 0.2f * mi);
@@ -436,7 +436,7 @@ public class Plan : tk2dUIDragItem
             if (count == ma)
             {
                 list.AddRange(grids);
-                TIMER.Do(Control.PlayAudio(Global.AudioType.dredge999 + mi), 0.2f * mi);
+                TIMER.Do(Control.PlayAudio(Global.AudioType.row1 + mi), 0.2f * mi);
                 if (isSam)
                 {
                     TIMER.Do(Control.PlayAudio(Global.AudioType.unbelievable), 0.2f * mi);
@@ -485,7 +485,7 @@ public class Plan : tk2dUIDragItem
             if (count == ma)
             {
                 list.AddRange(grids);
-                TIMER.Do(Control.PlayAudio(Global.AudioType.dredge999 + mi), 0.2f * mi);
+                TIMER.Do(Control.PlayAudio(Global.AudioType.row1 + mi), 0.2f * mi);
                 if (isSam)
                 {
                     TIMER.Do(Control.PlayAudio(Global.AudioType.unbelievable), 0.2f * mi);
