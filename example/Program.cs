@@ -160,7 +160,7 @@ static class Program
         }
         foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
             if (t.name == "TiShi(Clone)" || t.name == "TAG(Clone)") o.AppendLine((t.name == "TAG(Clone)" ? "points: +" : "message: ") + t.text);
-        o.AppendLine("sounds: " + string.Join(" ", EngineLoop.Sounds));
+        o.AppendLine("sounds: " + string.Join(" ", EngineLoop.Sounds) + "  (music volume " + c.BAS.volume + ")");
         foreach (string line in EngineLoop.Log) o.AppendLine("log: " + line);
         EngineLoop.Sounds.Clear();
         EngineLoop.Log.Clear();

@@ -119,6 +119,7 @@ class Scene
         Button("ResetDialog", hud, -320, 440, c);
         control.LiBao = Button("XianShiLiBaoOpen", hud, 75, 550, c);
         control.LiBao.transform.localPosition = new Vector3(75, 550, -3);
+        control.LiBao.SetActive(false);
         for (int i = 0; i < 3; i++)
         {
             GameObject piece = Obj("Piece" + i, Obj("Slot" + i, null, -220 + 220 * i, -420).transform, 0, 0);
@@ -222,7 +223,8 @@ class Scene
         Text("Title", control.OverInfo3.transform, 0, 150, "最终得分", "Final score");
         control.OverScoreInfo = Text("OverScoreInfo", control.OverInfo3.transform, 0, 50, "0");
         control.OverMaxScoreInfo = Text("OverMaxScoreInfo", control.OverInfo3.transform, 0, 0, "0");
-        Button("Reset", control.OverInfo3.transform, 0, -150, c);
+        // In front of every depth the ProtectBoard takes, as the game leaves it up behind this panel.
+        Button("Reset", control.OverInfo3.transform, 0, -150, c).transform.localPosition += Vector3.back * 16;
 
         // The tutorial's overlay
         control.XinShouUI = Panel("XinShouUI", 0, -6, false);
