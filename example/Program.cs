@@ -106,7 +106,7 @@ static class Program
         tk2dUIItem button = w.Length < 3 ? null : scene.buttons.Where(b => Visible(b) && Blocker(b) == null && b.GetComponent<BoxCollider>().Holds(at))
             .OrderBy(b => b.transform.position.z).FirstOrDefault();
         if (button == null)
-            Input.Touch(at);
+            Input.Touch();
         else
         {
             Console.WriteLine("the touch reaches " + button.name);
