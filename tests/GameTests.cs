@@ -103,11 +103,14 @@ public class GameTests
     }
 
     [Fact]
-    public void FangQiShowsTheFinalScoreAndTheBestOutlivesARestart()
+    public void FangQiOrTheEndOfTheCountShowsTheFinalScoreAndTheBestOutlivesARestart()
     {
         string prefs = Prefs();
         string output = Play(8, prefs, Then(ToGameOver, "tap FangQi", "wait 3"));
         Assert.Contains("[OverInfo3] Final score | 1040 | 1040  buttons: Reset", After(output, "wait 3"));
+        string counted = Play(8, null, Then(ToGameOver, "wait 5", "wait 8"));
+        Assert.Contains("[OverInfo2] Continue? | x40 | 5  buttons: JiXu FangQi", After(counted, "wait 5"));
+        Assert.Contains("[OverInfo3] Final score | 1040 | 1040", After(counted, "wait 8"));
         Assert.Contains("score 0  best 1040  level 1", After(Play(1, prefs, new[] { Start }), Start));
     }
 
