@@ -1,7 +1,7 @@
-// The game's scene, built in code as Unity would load it: objects carry the components with their
-// fields set before anything wakes. Coordinates are screen units, the origin at the centre of a 720 x
-// 1280 screen; a smaller z is nearer the player.
+// The game's scene, built as Unity loads one: fields set before anything wakes. The origin is the centre
+// of a 720 x 1280 screen; a smaller z is nearer.
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -11,9 +11,9 @@ class Scene
     public GameObject startUI, protectBoard;
     public Plan[] pieces = new Plan[3];
     public Hammer hammer, bomb;
-    public readonly List<GameObject> panels = new List<GameObject>();
-    public readonly List<tk2dUIItem> buttons = new List<tk2dUIItem>();
     public tk2dUIManager pointer;
+    public readonly List<GameObject> panels = new List<GameObject>(), made = new List<GameObject>();
+    public readonly List<tk2dUIItem> buttons = new List<tk2dUIItem>();
 
     public static Scene Load()
     {
@@ -22,259 +22,183 @@ class Scene
         return scene;
     }
 
-    static GameObject Obj(string name, Transform parent, float x, float y, float z = 0)
+    GameObject Obj(string name, Transform parent, float x, float y, float z = 0)
     {
         GameObject g = new GameObject(name);
-        if (parent != null) g.transform.SetParent(parent, false);
+        g.transform.SetParent(parent, false);
         g.transform.localPosition = new Vector3(x, y, z);
+        made.Add(g);
         return g;
     }
 
-    static TextMesh Text(string name, Transform parent, float x, float y, string text, string english = null)
+    T Add<T>(string name, Transform parent, float x = 0, float y = 0) where T : Component => Obj(name, parent, x, y).AddComponent<T>();
+
+    TextMesh Text(string name, Transform parent, float y, string text = "", string english = null)
     {
-        TextMesh t = Obj(name, parent, x, y).AddComponent<TextMesh>();
+        TextMesh t = Add<TextMesh>(name, parent, 0, y);
         t.text = text;
         if (english != null) t.gameObject.AddComponent<LocalizedText>().English = english;
         return t;
     }
 
-    GameObject Button(string name, Transform parent, float x, float y, GameObject target, string method = null)
-    {
-        GameObject b = Obj(name, parent, x, y);
-        tk2dUIItem item = b.AddComponent<tk2dUIItem>();
-        item.sendMessageTarget = target;
-        item.SendMessageOnClickMethodName = method ?? name;
-        buttons.Add(item);
-        b.AddComponent<BoxCollider>().size = new Vector3(160, 70, 0);
-        return b;
-    }
+    // Each sends its name, or the message after a colon, to the target.
+    GameObject[] Buttons(Transform parent, GameObject target, string names, float top = -100) =>
+        names.Split(' ').Select((n, i) =>
+        {
+            tk2dUIItem item = Add<tk2dUIItem>(n.Split(':')[0], parent, -200 + 200 * (i % 3), top - 100 * (i / 3));
+            (item.sendMessageTarget, item.SendMessageOnClickMethodName) = (target ?? item.gameObject, n.Split(':').Last());
+            item.gameObject.AddComponent<BoxCollider>().size = new Vector3(160, 70, 0);
+            buttons.Add(item);
+            return item.gameObject;
+        }).ToArray();
 
-    GameObject Panel(string name, float y, float z, bool active)
+    GameObject Panel(string name, float y, float z, bool active, string title = null, string english = null)
     {
         GameObject p = Obj(name, null, 0, y, z);
         p.SetActive(active);
         panels.Add(p);
+        if (title != null) Text("Title", p.transform, 150, title, english);
         return p;
     }
 
-    GameObject Dialog(string name, string title, string english)
+    GameObject Dialog(string name, string title, string english, GameObject target, string buttonNames)
     {
-        GameObject d = Panel(name, 0, -20, false);
+        GameObject d = Panel(name, 0, -20, false, title, english);
         d.AddComponent<Anim>();
-        Text("Title", d.transform, 0, 250, title, english);
+        if (buttonNames != "") Buttons(d.transform, target, buttonNames);
         return d;
+    }
+
+    // As the inspector does: each empty public field gets the object of its name, or its component.
+    void Bind(Component target)
+    {
+        foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+            foreach (GameObject g in made.Where(g => g.name == f.Name && f.GetValue(target) == null).ToList())
+                f.SetValue(target, f.FieldType == typeof(GameObject) ? g : typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(f.FieldType).Invoke(g, null));
     }
 
     void Build()
     {
-        pointer = Obj("tk2dUIManager", null, 0, 0).AddComponent<tk2dUIManager>();
-        Obj("Global", null, 0, 0).AddComponent<Global>();
-        Obj("UmengManager", null, 0, 0).AddComponent<UmengManager>();
-
-        GameObject prefabs = Obj("Prefabs", null, 0, 0);
-        prefabs.SetActive(false);
-        GameObject grid = Obj("GRID", prefabs.transform, 0, 0);
-        grid.AddComponent<tk2dSlicedSprite>().SetSprite("hex_back_2");
-        grid.AddComponent<Grid>();
-        grid.AddComponent<Collider2D>().size = new Vector2(76, 65);
-        GameObject icon = Obj("ICON", prefabs.transform, 0, 0);
-        icon.AddComponent<tk2dSlicedSprite>();
+        pointer = Add<tk2dUIManager>("tk2dUIManager", null);
+        Add<Global>("Global", null);
+        Add<UmengManager>("UmengManager", null);
+        Transform prefabs = Obj("Prefabs", null, 0, 0).transform;
+        prefabs.gameObject.SetActive(false);
+        Add<tk2dSlicedSprite>("GRID", prefabs).SetSprite("hex_back_2");
+        made.Last().AddComponent<Grid>();
+        made.Last().AddComponent<Collider2D>().size = new Vector2(76, 65);
+        GameObject icon = Add<tk2dSlicedSprite>("ICON", prefabs).gameObject;
         icon.AddComponent<Icon>();
-        GameObject tag = Obj("TAG", prefabs.transform, 0, 0);
-        tag.AddComponent<TextMesh>();
-        tag.AddComponent<TagText>();
-        tag.AddComponent<Anim>();
-        GameObject tiShi = Obj("TiShi", prefabs.transform, 0, 0);
-        tiShi.AddComponent<TextMesh>();
-        GameObject zheZhao = Obj("ZheZhao", prefabs.transform, 0, 0);
-        zheZhao.AddComponent<tk2dSprite>();
+        Add<TextMesh>("TAG", prefabs).gameObject.AddComponent<TagText>();
+        made.Last().AddComponent<Anim>();
+        Add<TextMesh>("TiShi", prefabs);
+        Add<tk2dSprite>("ZheZhao", prefabs);
 
         GameObject c = Obj("Control", null, 0, 0);
         control = c.AddComponent<Control>();
-        control.BAS = c.AddComponent<AudioSource>();
-        control.BAS.volume = 0.5f;
-        foreach (FieldInfo f in typeof(Control).GetFields())
-            if (f.FieldType == typeof(AudioClip)) f.SetValue(control, new AudioClip(f.Name, 0.3f));
-        control.GRID = grid;
-        control.TAG = tag;
-        control.TiShi = tiShi;
-        control.ZheZhao = zheZhao;
-        protectBoard = control.ProtectBoard = Obj("ProtectBoard", null, 0, 0, -4);
+        Add<AudioSource>("BAS", c.transform).volume = 0.5f;
+        foreach (FieldInfo f in typeof(Control).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
+            f.SetValue(control, new AudioClip { name = f.Name, length = 0.3f });
+        protectBoard = Obj("ProtectBoard", null, 0, 0, -4);
         protectBoard.AddComponent<Anim>();
         protectBoard.SetActive(false);
 
         // The game screen
         Transform hud = Panel("Game", 0, 0, true).transform;
-        control.LevelInfo = Text("LevelInfo", hud, -250, 560, "1");
-        control.TargetScoreInfo = Text("TargetScoreInfo", hud, -250, 500, "500");
-        control.ScoreInfo = Text("ScoreInfo", hud, 0, 560, "0");
-        control.MaxScoreInfo = Text("MaxScoreInfo", hud, 0, 500, "0");
-        control.MoneyInfo = Text("MoneyInfo", hud, 250, 560, "0");
-        GameObject payOpen = Button("PayDialogOpen", hud, 320, 500, c);
-        payOpen.AddComponent<Duanging>().X = 1.1f;
-        control.JinDun = Obj("JinDun", hud, 0, 440).AddComponent<tk2dClippedSprite>();
-        control.ShanShan = Obj("ShanShan", hud, 0, 0).AddComponent<tk2dSlicedSprite>();
-        control.ShanShan.color = new Color(1, 0, 0, 0);
-        GameObject pause = Button("PauseDialogOpen", hud, -320, 620, c);
-        Button("ResetDialog", hud, -320, 440, c);
-        control.LiBao = Button("XianShiLiBaoOpen", hud, 75, 550, c);
-        control.LiBao.transform.localPosition = new Vector3(75, 550, -3);
+        foreach (string text in "LevelInfo TargetScoreInfo ScoreInfo MaxScoreInfo MoneyInfo".Split(' ')) Text(text, hud, 560, "0");
+        Add<tk2dClippedSprite>("JinDun", hud, 0, 440);
+        Add<tk2dSlicedSprite>("ShanShan", hud).color = new Color(1, 0, 0, 0);
+        GameObject[] top = Buttons(hud, c, "PayDialogOpen PauseDialogOpen ResetDialog XianShiLiBaoOpen", 600);
+        top[0].AddComponent<Duanging>().X = 1.1f;
+        control.LiBao = top[3];
         control.LiBao.SetActive(false);
         for (int i = 0; i < 3; i++)
         {
-            GameObject piece = Obj("Piece" + i, Obj("Slot" + i, null, -220 + 220 * i, -420).transform, 0, 0);
-            pieces[i] = piece.AddComponent<Plan>();
-            pieces[i].uiItem = piece.AddComponent<tk2dUIItem>();
-            pieces[i].ICON = icon;
+            pieces[i] = Add<Plan>("Piece" + i, Obj("Slot" + i, null, -220 + 220 * i, -420).transform);
+            (pieces[i].uiItem, pieces[i].ICON) = (pieces[i].gameObject.AddComponent<tk2dUIItem>(), icon);
         }
-        GameObject bombSlot = Tool("bomb", -240, out bomb, out control.ItemCout1, out control.itemBack1);
-        GameObject hammerSlot = Tool("hammer", -80, out hammer, out control.ItemCout2, out control.itemBack2);
+        GameObject[] keys = Buttons(hud, c, "Prompt Change", -580), tools = { Tool("bomb", -240, out bomb), Tool("hammer", -80, out hammer), keys[0], keys[1] };
         bomb.bomb = true;
-        GameObject key = Button("Prompt", hud, 80, -580, c);
-        control.ItemCout3 = Text("ItemCout3", key.transform, 40, 30, "0");
-        control.itemBack3 = Obj("itemBack3", key.transform, 40, 30).AddComponent<tk2dSprite>();
-        GameObject wand = Button("Change", hud, 240, -580, c);
-        control.ItemCout4 = Text("ItemCout4", wand.transform, 40, 30, "0");
-        control.itemBack4 = Obj("itemBack4", wand.transform, 40, 30).AddComponent<tk2dSprite>();
+        for (int i = 0; i < 4; i++)
+        {
+            Text("ItemCout" + (i + 1), tools[i].transform, 30, "0");
+            Add<tk2dSprite>("itemBack" + (i + 1), tools[i].transform);
+        }
 
         // The start screen
-        startUI = control.StartUI = Panel("StartUI", 0, -10, true);
-        Transform s = startUI.transform;
-        Text("Title", s, 0, 400, "六角消除", "Hexagon Puzzle");
-        control.StartButton = Button("StartGame", s, 0, 0, c);
-        Button("Tutorial", s, 0, -100, c);
-        control.ShareButton = Button("Share", s, -200, -300, c);
-        control.HelpButton = Button("HelpDialogOpen", s, 200, -300, c);
-        Button("GuanYuOpen", s, -200, -400, c);
-        Button("SheZhiOpen", s, 200, -400, c);
-        Button("MoveGame", s, -200, -500, c);
-        Button("Quit", s, 200, -500, c);
-        control.LiBao1 = Button("XinShouLiBaoOpen", s, -250, 250, c);
-        control.LiBao2 = Button("HaoHuaLiBaoOpen", s, 250, 250, c);
+        startUI = Panel("StartUI", 0, -10, true, "六角消除", "Hexagon Puzzle");
+        GameObject[] start = Buttons(startUI.transform, c, "StartGame Tutorial Share HelpDialogOpen GuanYuOpen SheZhiOpen MoveGame Quit XinShouLiBaoOpen HaoHuaLiBaoOpen");
+        (control.StartButton, control.ShareButton, control.HelpButton, control.LiBao1, control.LiBao2) = (start[0], start[2], start[3], start[8], start[9]);
 
         // Dialogs
-        control.PayUI = Dialog("PayUI", "购买游戏币", "Buy coins");
-        int[] coins = { 20, 45, 70, 100, 160, 300, 680, 240, 40 };
-        for (int i = 0; i < 9; i++)
+        GameObject payUI = Dialog("PayUI", "购买游戏币", "Buy coins", null, "001:Buy 002:Buy 003:Buy 004:Buy 005:Buy 006:Buy 007:Buy 008:Buy 009:Buy");
+        foreach (Transform b in payUI.transform.Cast<Transform>().Skip(1))
         {
-            string index = "00" + (i + 1);
-            GameObject b = Button(index, control.PayUI.transform, -200 + 200 * (i % 3), 150 - 100 * (i / 3), null, "Buy");
-            b.GetComponent<tk2dUIItem>().sendMessageTarget = b;
-            Pay pay = b.AddComponent<Pay>();
-            pay.index = index;
-            pay.tomatoB = coins[i];
-            b.AddComponent<tjButton>();
-            Text("Coins", b.transform, 0, 30, "+" + coins[i]);
+            Pay pay = b.gameObject.AddComponent<Pay>();
+            (pay.index, pay.tomatoB) = (b.name, new[] { 20, 45, 70, 100, 160, 300, 680, 240, 40 }[b.name[2] - '1']);
+            b.gameObject.AddComponent<tjButton>();
         }
-        control.hotIcon1 = Obj("hotIcon1", control.PayUI.transform, -160, 180);
-        control.hotIcon2 = Obj("hotIcon2", control.PayUI.transform, 40, 180);
-        control.hotIcon3 = Obj("hotIcon3", control.PayUI.transform, 240, 180);
-        control.hotIcon4 = Obj("hotIcon4", control.PayUI.transform, -160, 80);
-        Button("PayDialogClose", control.PayUI.transform, 0, -200, c);
-
-        control.PauseUI = Dialog("PauseUI", "设置", "Settings");
-        Transform p = control.PauseUI.transform;
-        Button("Close", p, 0, -250, c, "PauseDialogClose");
-        Button("HuiJia", p, -200, -250, c, "BackHome");
-        Button("ChongKai", p, 0, -150, c, "PauseDialogReset");
-        Button("JiXu", p, 200, -250, c, "PauseDialogClose");
-        Toggle("Sound", p, 150, "Volume", c);
-        Toggle("Music", p, 50, "Music", c);
-        Button("SizeSub", p, -100, -50, c);
-        Button("SizeAdd", p, 100, -50, c);
-
-        control.HelpUI = Dialog("HelpUI", "把方块拖到棋盘上，填满一行即可消除", "Drag the pieces onto the board; a full line clears");
-        Button("HelpDialogClose", control.HelpUI.transform, 0, -250, c);
-        control.GuanYuUI = Dialog("GuanYuUI", "关于本游戏", "About this game");
-        control.XinShouLiBaoUI = GiftPack("XinShouLiBao", "新手礼包：40游戏币", "Starter pack: 40 coins", out control.xinshou_info);
-        control.HaoHuaLiBaoUI = GiftPack("HaoHuaLiBao", "豪华礼包：150游戏币，所有道具+1", "Deluxe pack: 150 coins, every item +1", out control.haohua_info);
-        control.XianShiLiBaoUI = GiftPack("XianShiLiBao", "限时礼包：500游戏币，所有道具+2", "Limited pack: 500 coins, every item +2", out control.xianshi_info);
-
-        GameObject itemUI = Dialog("ItemUI", "道具不足", "Out of items");
-        ItemDialog items = Obj("ItemDialog", null, 0, 0).AddComponent<ItemDialog>();
-        items.ItemUI = itemUI;
-        items.icon1 = Obj("icon1", itemUI.transform, -200, 100).AddComponent<tk2dSprite>();
-        items.icon2 = Obj("icon2", itemUI.transform, 0, 100).AddComponent<tk2dSprite>();
-        items.icon3 = Obj("icon3", itemUI.transform, 200, 100).AddComponent<tk2dSprite>();
-        items.count1 = Text("count1", itemUI.transform, -200, 50, "");
-        items.count2 = Text("count2", itemUI.transform, 0, 50, "");
-        items.count3 = Text("count3", itemUI.transform, 200, 50, "");
-        Button("Buy1", itemUI.transform, -200, -50, items.gameObject);
-        Button("Buy2", itemUI.transform, 0, -50, items.gameObject);
-        Button("Buy3", itemUI.transform, 200, -50, items.gameObject);
-        Button("Close", itemUI.transform, 0, -250, items.gameObject);
-
-        control.ResetInfo = Dialog("ResetInfo", "重新开始游戏？", "Restart the game?");
-        Button("ResetSure", control.ResetInfo.transform, -150, -150, c);
-        Button("ResetCancel", control.ResetInfo.transform, 150, -150, c);
+        Buttons(payUI.transform, c, "PayDialogClose", -500);
+        for (int i = 1; i <= 4; i++) Obj("hotIcon" + i, payUI.transform, 0, 0);
+        Dialog("PauseUI", "设置", "Settings", c, "Close:PauseDialogClose HuiJia:BackHome ChongKai:PauseDialogReset JiXu:PauseDialogClose SizeSub SizeAdd");
+        Toggle("Sound", "Volume", c);
+        Toggle("Music", "Music", c);
+        Dialog("HelpUI", "玩法", "How to play", c, "HelpDialogClose");
+        Dialog("GuanYuUI", "关于本游戏", "About this game", c, "");
+        Dialog("XinShouLiBaoUI", "新手礼包", "Starter pack", c, "XinShouLiBaoBuy XinShouLiBaoClose");
+        Dialog("HaoHuaLiBaoUI", "豪华礼包", "Deluxe pack", c, "HaoHuaLiBaoBuy HaoHuaLiBaoClose");
+        Dialog("XianShiLiBaoUI", "限时礼包", "Limited pack", c, "XianShiLiBaoBuy XianShiLiBaoClose");
+        Dialog("ResetInfo", "重新开始游戏？", "Restart the game?", c, "ResetSure ResetCancel");
+        ItemDialog items = Add<ItemDialog>("ItemDialog", null);
+        Transform shop = Dialog("ItemUI", "道具不足", "Out of items", items.gameObject, "Buy1 Buy2 Buy3 Close").transform;
+        for (int i = 1; i <= 3; i++)
+        {
+            Add<tk2dSprite>("icon" + i, shop);
+            Text("count" + i, shop, 50);
+        }
 
         // Boards that wait off screen
-        control.PassBoard = Panel("PassBoard", -900, -5, true);
-        Text("Title", control.PassBoard.transform, 0, 0, "过关！", "Level up!");
-        control.OverInfo = Panel("OverInfo", -900, -5, true);
-        Text("Title", control.OverInfo.transform, 0, 0, "游戏结束", "Game over");
-        control.OverInfo2 = Panel("OverInfo2", -1000, -5, true);
-        Text("Title", control.OverInfo2.transform, 0, 150, "继续游戏？", "Continue?");
-        control.CostInfo = Text("CostInfo", control.OverInfo2.transform, 0, 50, "");
-        control.Countdown = Text("Countdown", control.OverInfo2.transform, 0, -20, "");
-        Button("JiXu", control.OverInfo2.transform, -150, -150, c);
-        Button("FangQi", control.OverInfo2.transform, 150, -150, c);
-        control.OverInfo3 = Panel("OverInfo3", -1000, -5, true);
-        Text("Title", control.OverInfo3.transform, 0, 150, "最终得分", "Final score");
-        control.OverScoreInfo = Text("OverScoreInfo", control.OverInfo3.transform, 0, 50, "0");
-        control.OverMaxScoreInfo = Text("OverMaxScoreInfo", control.OverInfo3.transform, 0, 0, "0");
-        // In front of every depth the ProtectBoard takes, as the game leaves it up behind this panel.
-        Button("Reset", control.OverInfo3.transform, 0, -150, c).transform.localPosition += Vector3.back * 16;
+        Panel("PassBoard", -900, -5, true, "过关！", "Level up!");
+        Panel("OverInfo", -900, -5, true, "游戏结束", "Game over");
+        Transform over2 = Panel("OverInfo2", -1000, -5, true, "继续游戏？", "Continue?").transform;
+        Text("CostInfo", over2, 50);
+        Text("Countdown", over2, 0);
+        Buttons(over2, c, "JiXu FangQi");
+        Transform over3 = Panel("OverInfo3", -1000, -5, true, "最终得分", "Final score").transform;
+        Text("OverScoreInfo", over3, 50, "0");
+        Text("OverMaxScoreInfo", over3, 0, "0");
+        // In front of any ProtectBoard, which the game can leave up behind this panel.
+        Buttons(over3, c, "Reset")[0].transform.localPosition += Vector3.back * 16;
 
         // The tutorial's overlay
-        control.XinShouUI = Panel("XinShouUI", 0, -6, false);
-        control.XinShouUI.AddComponent<Anim>();
-        XinShou xin = control.XinShouUI.AddComponent<XinShou>();
-        xin.JieShuo = Obj("JieShuo", control.XinShouUI.transform, 0, 380);
-        xin.TM = Text("TM", xin.JieShuo.transform, 0, 0, "");
-        xin.BaoHu = Obj("BaoHu", control.XinShouUI.transform, 0, -580);
+        GameObject xinShouUI = Panel("XinShouUI", 0, -6, false);
+        xinShouUI.AddComponent<Anim>();
+        XinShou xin = xinShouUI.AddComponent<XinShou>();
+        xin.JieShuo = Obj("JieShuo", xinShouUI.transform, 0, 380);
+        xin.TM = Text("TM", xin.JieShuo.transform, 0);
+        xin.BaoHu = Obj("BaoHu", xinShouUI.transform, 0, -580);
         xin.BaoHu.SetActive(false);
-        xin.ChuShou = Obj("ChuShou", control.XinShouUI.transform, -200, -510).AddComponent<Anim>();
-        xin.TiShi = key;
-        xin.ChuiZi = hammerSlot;
-        xin.ZhaDan = bombSlot;
-        xin.BianHuan = wand;
-        xin.ZanTing = pause;
+        xin.ChuShou = Add<Anim>("ChuShou", xinShouUI.transform, -200, -510);
+        (xin.TiShi, xin.BianHuan, xin.ChuiZi, xin.ZhaDan, xin.ZanTing) = (keys[0], keys[1], tools[1], tools[0], top[1]);
+        Bind(control);
+        Bind(items);
     }
 
-    GameObject Tool(string name, float x, out Hammer tool, out TextMesh count, out tk2dSprite back)
+    GameObject Tool(string name, float x, out Hammer tool)
     {
-        GameObject slot = Obj(name + "Slot", null, x, -580);
-        GameObject g = Obj(name, slot.transform, 0, 0);
-        tool = g.AddComponent<Hammer>();
-        tool.uiItem = g.AddComponent<tk2dUIItem>();
-        tool.Icon = Obj("Icon", g.transform, 0, 0);
-        tool.Icon.AddComponent<tk2dSprite>();
-        count = Text("ItemCout", slot.transform, 40, 30, "0");
-        back = Obj("itemBack", slot.transform, 40, 30).AddComponent<tk2dSprite>();
-        return slot;
+        tool = Add<Hammer>(name, Obj(name + "Slot", null, x, -580).transform);
+        (tool.uiItem, tool.Icon) = (tool.gameObject.AddComponent<tk2dUIItem>(), Add<tk2dSprite>("Icon", tool.transform).gameObject);
+        return tool.transform.parent.gameObject;
     }
 
-    void Toggle(string name, Transform parent, float y, string message, GameObject target)
+    // Its shown button sends OFF (SoundOFF) or ON (SoundON).
+    void Toggle(string name, string message, GameObject control)
     {
-        OnOff t = Obj(name, parent, 0, y).AddComponent<OnOff>();
-        t.b_On = Button(name + "OFF", t.transform, 0, 0, t.gameObject, "OFF");
-        t.b_Off = Button(name + "ON", t.transform, 0, 0, t.gameObject, "ON");
+        OnOff t = Add<OnOff>(name, made.First(g => g.name == "PauseUI").transform);
+        GameObject[] b = Buttons(t.transform, t.gameObject, name + "OFF:OFF " + name + "ON:ON");
+        (t.b_On, t.b_Off, t.t_On, t.t_Off) = (b[0], b[1], b[0].AddComponent<tk2dSprite>(), b[1].AddComponent<tk2dSprite>());
         t.b_Off.SetActive(false);
-        t.t_On = t.b_On.AddComponent<tk2dSprite>();
-        t.t_Off = t.b_Off.AddComponent<tk2dSprite>();
-        t.c_On = Color.white;
-        t.c_Off = new Color(0.5f, 0.5f, 0.5f, 1);
-        t.on_targetObject = t.off_targetObject = target;
+        t.on_targetObject = t.off_targetObject = control;
         t.on_messageName = t.off_messageName = message;
-    }
-
-    GameObject GiftPack(string name, string text, string english, out TextMesh info)
-    {
-        GameObject d = Dialog(name + "UI", text, english);
-        info = d.transform.FindChild("Title").GetComponent<TextMesh>();
-        Button(name + "Buy", d.transform, -150, -150, control.gameObject);
-        Button(name + "Close", d.transform, 150, -150, control.gameObject);
-        return d;
     }
 }

@@ -1,37 +1,21 @@
-// Stand-in for MiniJSON: hands the parsing on to System.Text.Json and returns the plain values
-// Dictionary<string, object>, List<object>, string, long, double, bool or null.
-using System.Collections.Generic;
+// Stand-in for MiniJSON, handing on to System.Text.Json.
 using System.Linq;
 using System.Text.Json;
 
-namespace MiniJSON
-{
-    public static class Json
-    {
-        public static object Deserialize(string json)
-        {
-            try
-            {
-                using (JsonDocument doc = JsonDocument.Parse(json)) return Plain(doc.RootElement);
-            }
-            catch (JsonException)
-            {
-                return null;
-            }
-        }
+namespace MiniJSON;
 
-        static object Plain(JsonElement e)
-        {
-            switch (e.ValueKind)
-            {
-                case JsonValueKind.Object: return e.EnumerateObject().ToDictionary(p => p.Name, p => Plain(p.Value));
-                case JsonValueKind.Array: return e.EnumerateArray().Select(Plain).ToList();
-                case JsonValueKind.String: return e.GetString();
-                case JsonValueKind.Number: return e.TryGetInt64(out long l) ? l : (object)e.GetDouble();
-                case JsonValueKind.True: return true;
-                case JsonValueKind.False: return false;
-                default: return null;
-            }
-        }
-    }
+public static class Json
+{
+    public static object Deserialize(string json) => Plain(JsonDocument.Parse(json).RootElement);
+
+    static object Plain(JsonElement e) => e.ValueKind switch
+    {
+        JsonValueKind.Object => e.EnumerateObject().ToDictionary(p => p.Name, p => Plain(p.Value)),
+        JsonValueKind.Array => e.EnumerateArray().Select(Plain).ToList(),
+        JsonValueKind.String => e.GetString(),
+        JsonValueKind.Number => e.TryGetInt64(out long l) ? l : e.GetDouble(),
+        JsonValueKind.True => true,
+        JsonValueKind.False => false,
+        _ => null,
+    };
 }

@@ -9,7 +9,7 @@ public class tk2dBaseSprite : MonoBehaviour
 {
     public string spriteName = "";
     public Color color = Color.white;
-    public void SetSprite(string name) { spriteName = name; }
+    public void SetSprite(string name) => spriteName = name;
 }
 
 public class tk2dSprite : tk2dBaseSprite { }
@@ -19,30 +19,23 @@ public class tk2dClippedSprite : tk2dBaseSprite
     public Rect ClipRect = new Rect(0, 0, 1, 1);
 }
 
-/// <summary>A touchable item: the pointer fires OnDown and OnRelease; a click sends the method named to the target.</summary>
 public class tk2dUIItem : MonoBehaviour
 {
-    public event Action OnDown;
-    public event Action OnRelease;
+    public event Action OnDown, OnRelease;
     public GameObject sendMessageTarget;
-    public string SendMessageOnClickMethodName = "";
-
-    public void SimulateClick()
-    {
-        if (sendMessageTarget != null && SendMessageOnClickMethodName != "") sendMessageTarget.SendMessage(SendMessageOnClickMethodName);
-    }
-
-    internal void Down() { if (OnDown != null) OnDown(); }
-    internal void Release() { if (OnRelease != null) OnRelease(); }
+    public string SendMessageOnClickMethodName;
+    public void SimulateClick() => sendMessageTarget.SendMessage(SendMessageOnClickMethodName);
+    internal void Down() => OnDown?.Invoke();
+    internal void Release() => OnRelease?.Invoke();
 }
 
-/// <summary>While its uiItem is pressed, its transform follows the pointer, keeping the offset of the press (moved by tk2dUIManager).</summary>
+// While its uiItem is pressed, tk2dUIManager moves it with the pointer, keeping the offset of the press.
 public class tk2dUIDragItem : MonoBehaviour
 {
     public tk2dUIItem uiItem;
 }
 
-/// <summary>The pointer, which the host presses, moves and releases; OnInputUpdate fires every frame.</summary>
+// The pointer, which the host presses, moves and releases.
 public class tk2dUIManager : MonoBehaviour
 {
     public static tk2dUIManager Instance;
@@ -51,30 +44,28 @@ public class tk2dUIManager : MonoBehaviour
     Vector2 pointer;
     readonly Dictionary<tk2dUIDragItem, Vector2> dragged = new Dictionary<tk2dUIDragItem, Vector2>();
 
-    void Awake() { Instance = this; }
+    void Awake() => Instance = this;
 
     void Update()
     {
         foreach (KeyValuePair<tk2dUIDragItem, Vector2> d in dragged)
             d.Key.transform.position = new Vector3(pointer.x + d.Value.x, pointer.y + d.Value.y, d.Key.transform.position.z);
-        if (OnInputUpdate != null) OnInputUpdate();
+        OnInputUpdate?.Invoke();
     }
 
     public void Press(tk2dUIItem item, Vector2 at)
     {
-        pressed = item;
-        pointer = at;
+        (pressed, pointer) = (item, at);
         item.Down();
         foreach (tk2dUIDragItem d in FindObjectsOfType(typeof(tk2dUIDragItem)))
             if (d.uiItem == item) dragged[d] = (Vector2)d.transform.position - at;
     }
 
-    public void Move(Vector2 to) { pointer = to; }
+    public void Move(Vector2 to) => pointer = to;
 
     public void Release()
     {
         dragged.Clear();
-        if (pressed != null) pressed.Release();
-        pressed = null;
+        pressed.Release();
     }
 }

@@ -2,13 +2,13 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
-using System.Text.RegularExpressions;
+using Xunit;
 
-/// <summary>Plays the example as a person does: commands typed on its standard input, the screens it prints read back.</summary>
+// Plays the example as a person does, typing commands. A step is a command, then optionally " => " and the
+// texts its screen shows, joined by " && "; one after "!" it must not show.
 static class Player
 {
-    /// <summary>A PlayerPrefs file holding these lines, as an earlier run leaves it.</summary>
+    // A PlayerPrefs file holding these "key value" lines, as an earlier run leaves it.
     public static string Prefs(params string[] lines)
     {
         string file = Path.GetTempFileName();
@@ -16,46 +16,25 @@ static class Player
         return file;
     }
 
-    public static string Play(int seed, string prefs, string[] commands, string language = "C.UTF-8", string gamesUrl = "")
+    public static string Check(int seed, string prefs, params string[] steps) => Check(seed, prefs, "C.UTF-8", "", steps);
+
+    public static string Check(int seed, string prefs, string language, string gamesUrl, string[] steps)
     {
         ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Example.dll") + "\"")
-        {
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            StandardOutputEncoding = Encoding.UTF8,
-        };
-        start.Environment["UNITY_SEED"] = seed.ToString();
-        start.Environment["UNITY_PLAYERPREFS"] = prefs ?? Prefs();
-        start.Environment["LANG"] = language;
-        start.Environment["LC_ALL"] = "";
-        start.Environment["HEX_GAMES_URL"] = gamesUrl;
+        { RedirectStandardInput = true, RedirectStandardOutput = true, StandardOutputEncoding = System.Text.Encoding.UTF8 };
+        foreach ((string name, string value) in new[] { ("UNITY_SEED", seed + ""), ("UNITY_PLAYERPREFS", prefs ?? Prefs()), ("LANG", language), ("LC_ALL", ""), ("HEX_GAMES_URL", gamesUrl) })
+            start.Environment[name] = value;
         using (Process game = Process.Start(start))
         {
-            game.StandardInput.Write(string.Join("\n", commands) + "\n");
+            game.StandardInput.Write(string.Concat(steps.Select(s => s.Split(" => ")[0] + "\n")));
             game.StandardInput.Close();
             string output = game.StandardOutput.ReadToEnd();
-            game.WaitForExit();
+            string[] screens = output.Split("\n> ");
+            for (int i = 0; i < steps.Length; i++)
+                foreach (string text in steps[i].Split(" => ").Skip(1).SelectMany(e => e.Split(" && ")))
+                    if (text.StartsWith("!")) Assert.DoesNotContain(text.Substring(1), screens[i + 1]);
+                    else Assert.Contains(text, screens[i + 1]);
             return output;
         }
-    }
-
-    /// <summary>What was printed after the last command of that text, up to the next command.</summary>
-    public static string After(string output, string command)
-    {
-        int start = output.LastIndexOf("> " + command + "\n", StringComparison.Ordinal);
-        if (start < 0) throw new ArgumentException("not played: " + command);
-        int end = output.IndexOf("\n> ", start + 2, StringComparison.Ordinal);
-        return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
-    }
-
-    /// <summary>The board's cells as printed, row by row, without the gaps.</summary>
-    public static string[] Board(string screen)
-    {
-        return Regex.Matches(screen, @"^ ?\d  (.*)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value.Replace(" ", "")).ToArray();
-    }
-
-    public static int Filled(string screen)
-    {
-        return Board(screen).Sum(row => row.Count(char.IsLetter));
     }
 }
