@@ -22,7 +22,7 @@ static class Program
             Coroutine request = Global.instance.StartCoroutine(Global.instance.RequestURL(url));
             for (; !request.isDone; Thread.Sleep(1)) EngineLoop.Frame();
         }
-        for (string line = ""; line != null && !Application.isQuitting; line = Console.ReadLine())
+        for (string line = ""; line != null; line = Application.isQuitting ? null : Console.ReadLine())
         {
             if (line != "") Console.WriteLine("> " + line);
             try

@@ -538,8 +538,8 @@ public class Control : MonoBehaviour
     void PauseDialogReset()
     {
         PauseDialogClose();
-        GameReset();
         Umeng.GA.FailLevel("level_" + level);
+        GameReset();
     }
     void PauseDialogClose()
     {

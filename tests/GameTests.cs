@@ -76,7 +76,7 @@ public class GameTests
     public void PauseSettingsHelpAboutAndTheRestartQuestion() => Check(3, null, Start, "wait 1",
         "tap PauseDialogOpen => [PauseUI] Settings  buttons: HuiJia ChongKai JiXu", "tap JiXu => ![PauseUI]", "drag 2 4 0",
         "tap ResetDialog => [ResetInfo] Restart the game?  buttons: ResetSure ResetCancel", "tap ResetCancel => score 30 ", "tap ResetDialog",
-        "tap ResetSure => score 0 ", "drag 0 4 0", "tap PauseDialogOpen", "tap ChongKai => score 0  && fail level level_1",
+        "tap ResetSure => score 0 ", "drag 0 4 0", "tap PauseDialogOpen", "tap ChongKai => score 0  && fail level level_1\nlog: Umeng: start level level_1",
         "tap PauseDialogOpen", "tap HuiJia => [StartUI]", "tap SheZhiOpen => [PauseUI] Settings  buttons: Close SizeSub",
         "tap Close", "tap HelpDialogOpen => [HelpUI]", "tap HelpDialogClose => ![HelpUI]",
         "tap GuanYuOpen => [GuanYuUI] About this game", "tap Tutorial => Tutorial is behind ProtectBoard", "click => ![GuanYuUI]");
