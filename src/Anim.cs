@@ -55,8 +55,8 @@ public class Anim : MonoBehaviour {
     void Awake() {
         startPosition = transform.position;
         // Per-tick step that carries the object from its captured start to x=0,y=0 at its own
-        // depth over 1/0.03 ticks; MoveIn and MoveOut divide it by t to fit the requested
-        // duration.
+        // depth over 1/0.03 ticks; MoveIn divides it by t to fit the requested duration, and
+        // MoveOut negates that to head back to the start.
         speed0 = (Vector3.forward * transform.position.z - startPosition) * 0.03f;
     }
 
@@ -105,19 +105,19 @@ public class Anim : MonoBehaviour {
         // The coroutine runs on a throwaway host object so waiting on it does not depend on this
         // component, which is destroyed right after.
         GameObject wait = new GameObject();
-        yield return wait.AddComponent<MonoBehaviour>().StartCoroutine(Move());
+        yield return wait.AddComponent<TimerCaller>().StartCoroutine(Move());
         Destroy(wait);
         Destroy(this);
     }
 
     public IEnumerator MoveOut(float t) {
         isOut = true;
-        speed = speed0 / t;
+        speed = -speed0 / t;
 
         time = t;
 
         GameObject wait = new GameObject();
-        yield return wait.AddComponent<MonoBehaviour>().StartCoroutine(Move());
+        yield return wait.AddComponent<TimerCaller>().StartCoroutine(Move());
         Destroy(wait);
         Destroy(this);
     }
@@ -135,7 +135,7 @@ public class Anim : MonoBehaviour {
         time = t;
 
         GameObject wait = new GameObject();
-        yield return wait.AddComponent<MonoBehaviour>().StartCoroutine(Move());
+        yield return wait.AddComponent<TimerCaller>().StartCoroutine(Move());
         Destroy(wait);
         Destroy(this);
     }
@@ -234,7 +234,7 @@ public class Anim : MonoBehaviour {
             }
             // Reverses 5 degrees short of the target angle so the lerp, which only approaches it,
             // still triggers the swing back.
-            if(Mathf.Abs(transform.eulerAngles.z)>Mathf.Abs(devAng)-5) {
+            if(Mathf.Abs(Mathf.DeltaAngle(0, transform.eulerAngles.z))>Mathf.Abs(devAng)-5) {
                 devAng = -devAng;
             }
             transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, devAng), 0.03f);

@@ -7,9 +7,9 @@ public class LocalizedText : MonoBehaviour {
     // Use this for initialization
     void Awake()
     {
-        // Only the exact name "Chinese" keeps the authored text; every other language, including
-        // the Chinese variants, gets the English string.
-        if (Application.systemLanguage.ToString() != "Chinese")
+        // Chinese, ChineseSimplified and ChineseTraditional keep the authored text; every other
+        // language gets the English string.
+        if (!Application.systemLanguage.ToString().StartsWith("Chinese"))
         {
             gameObject.GetComponent<TextMesh>().text = English;
         }

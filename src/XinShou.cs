@@ -115,7 +115,7 @@ public class XinShou : MonoBehaviour
 		Grid.Grids[8,10].Enable();
 
 		// Every system language other than Chinese gets the English text.
-		if(Application.systemLanguage.ToString() != "Chinese"){TM.text = "Slide to the grid..";}
+		if(!Application.systemLanguage.ToString().StartsWith("Chinese")){TM.text = "Slide to the grid..";}
 		else{TM.text = "滑动方块至格子中..";}
 
 		//动画引导玩家把方块拖至格子中
@@ -137,7 +137,7 @@ public class XinShou : MonoBehaviour
 		BaoHu.SetActive(true);
 
 		// The English text here is the same as in the tile step.
-		if(Application.systemLanguage.ToString() != "Chinese"){TM.text = "Slide to the grid..";}
+		if(!Application.systemLanguage.ToString().StartsWith("Chinese")){TM.text = "Slide to the grid..";}
 		else{TM.text = "滑动道具至格子中..";}
 
 		//动画引导玩家把保护道具拖至保护框中
@@ -195,7 +195,7 @@ public class XinShou : MonoBehaviour
 		Control.Instance.ProtectBoard.SetActive(true);
 
 		//鼓励玩家开始新游戏,动画引导退出
-		if(Application.systemLanguage.ToString() != "Chinese"){TM.text = "Nice,Start New Game~";}
+		if(!Application.systemLanguage.ToString().StartsWith("Chinese")){TM.text = "Nice,Start New Game~";}
 		else{TM.text = "漂亮,开始新游戏吧~";}
 
 		ChuShou.startPosition = Vector3.down * 200;

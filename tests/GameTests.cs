@@ -101,7 +101,7 @@ public class GameTests
     public void LabelsAreEnglishUnlessTheLanguageIsChinese()
     {
         Check(1, null, "wait 0 => [StartUI] Hexagon Puzzle");
-        Check(1, null, "zh_CN.UTF-8", "", new[] { "wait 0 => [StartUI] 六角消除" });
+        Check(1, null, "zh_CN.UTF-8", "", new[] { "wait 0 => [StartUI] 六角消除", "tap Tutorial", "wait 1 => [XinShouUI] 滑动方块至格子中.." });
     }
 
     [Fact]

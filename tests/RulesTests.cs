@@ -34,4 +34,20 @@ public class RulesTests
         Assert.Equal((0, 61, Global.HexColor.None), (Grid.Full.Count, Grid.Empty.Count, g.colorType));
         Assert.True(Grid.OutIndex(9, 0) && Grid.OutIndex(0, 17) && !Grid.OutIndex(8, 16));
     }
+
+    [Fact]
+    public void TheHelpButtonSwaysToBothSides()
+    {
+        GameObject button = new GameObject("HelpButton");
+        button.AddComponent<Anim>().Sway(20);
+        float least = 0, most = 0;
+        for (int i = 0; i < 400; i++)
+        {
+            EngineLoop.Frame();
+            float z = Mathf.DeltaAngle(0, button.transform.eulerAngles.z);
+            (least, most) = (System.Math.Min(least, z), System.Math.Max(most, z));
+        }
+        Object.Destroy(button);
+        Assert.True(least < -10 && most > 10, least + " " + most);
+    }
 }
