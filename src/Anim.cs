@@ -105,7 +105,7 @@ public class Anim : MonoBehaviour {
         // The coroutine runs on a throwaway host object so waiting on it does not depend on this
         // component, which is destroyed right after.
         GameObject wait = new GameObject();
-        yield return wait.AddComponent<TimerCaller>().StartCoroutine(Move());
+        yield return TIMER.Wait(Move(), wait);
         Destroy(wait);
         Destroy(this);
     }
@@ -117,7 +117,7 @@ public class Anim : MonoBehaviour {
         time = t;
 
         GameObject wait = new GameObject();
-        yield return wait.AddComponent<TimerCaller>().StartCoroutine(Move());
+        yield return TIMER.Wait(Move(), wait);
         Destroy(wait);
         Destroy(this);
     }
@@ -135,7 +135,7 @@ public class Anim : MonoBehaviour {
         time = t;
 
         GameObject wait = new GameObject();
-        yield return wait.AddComponent<TimerCaller>().StartCoroutine(Move());
+        yield return TIMER.Wait(Move(), wait);
         Destroy(wait);
         Destroy(this);
     }

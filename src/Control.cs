@@ -906,10 +906,10 @@ public class Control : MonoBehaviour
         Instance.ProtectBoard.SetActive(true);
         TIMER.Do(PlayAudio(Global.AudioType.afterrank));
         Instance.PassBoard.transform.position = new Vector3(0, -900, -5);
-        yield return wait.AddComponent<TimerCaller>().StartCoroutine(Instance.PassBoard.AddComponent<Anim>().MoveTo(new Vector3(0, 100, -5), 0.3f));
+        yield return TIMER.Wait(Instance.PassBoard.AddComponent<Anim>().MoveTo(new Vector3(0, 100, -5), 0.3f), wait);
         yield return new WaitForSeconds(0.6f);
-        yield return wait.AddComponent<TimerCaller>().StartCoroutine(Instance.PassBoard.AddComponent<Anim>().MoveTo(new Vector3(0, 900, -5), 0.2f));
-        yield return wait.AddComponent<TimerCaller>().StartCoroutine(PassLevel3());
+        yield return TIMER.Wait(Instance.PassBoard.AddComponent<Anim>().MoveTo(new Vector3(0, 900, -5), 0.2f), wait);
+        yield return TIMER.Wait(PassLevel3(), wait);
         yield return new WaitForSeconds(0.3f);
         Instance.ProtectBoard.SetActive(false);
         Destroy(wait);
