@@ -198,7 +198,7 @@ public class Control : MonoBehaviour
     public void XianShiLiBaoClose()
     {
         XianShiLiBaoUI.GetComponent<Anim>().DuangOut();
-        // Releases the wait in xx's continue flow, whether or not anything was bought.
+        // Releases the wait in GameOverSequence's continue flow, whether or not anything was bought.
         denglibao = false;
     }
     /// <summary>
@@ -693,7 +693,7 @@ public class Control : MonoBehaviour
     /// Game-over sequence: banner, then a continue offer with a countdown, then the final score if
     /// the player did not continue. ProtectBoard blocks input throughout.
     /// </summary>
-    static IEnumerator xx()
+    static IEnumerator GameOverSequence()
     {
         GameObject wait = new GameObject();
         TIMER.Do(PlayAudio(Global.AudioType.gameover));
@@ -784,7 +784,7 @@ public class Control : MonoBehaviour
         {
             Instance.ProtectBoard.transform.position = Vector3.forward * -4;
             Instance.ProtectBoard.SetActive(true);
-            TIMER.Do(xx(), 1.0f);
+            TIMER.Do(GameOverSequence(), 1.0f);
         }
         over = true;
     }
