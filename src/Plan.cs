@@ -273,10 +273,10 @@ public class Plan : tk2dUIDragItem
                     bool isEnable = true;
                     // Index 1 is the first offset. The anchor g itself is already known to be
                     // empty.
-                    for (int node = 1; node < p.node.GetLength(0); node++)
+                    for (int j = 1; j < p.node.GetLength(0); j++)
                     {
-                        int a = g.X + p.node[node, 0];
-                        int b = g.Y + p.node[node, 1];
+                        int a = g.X + p.node[j, 0];
+                        int b = g.Y + p.node[j, 1];
                         if (a < 0 || a > Grid.Grids.GetLength(0) - 1 || b < 0 || b > Grid.Grids.GetLength(1) - 1 || Grid.Grids[a, b] == null || !Grid.Grids[a, b].empty)
                         {
                             isEnable = false;
@@ -317,16 +317,16 @@ public class Plan : tk2dUIDragItem
                 {
                     bool isEnable = true;
                     grids[0] = g;
-                    for (int node = 1; node < p.node.GetLength(0); node++)
+                    for (int j = 1; j < p.node.GetLength(0); j++)
                     {
-                        int a = g.X + p.node[node, 0];
-                        int b = g.Y + p.node[node, 1];
+                        int a = g.X + p.node[j, 0];
+                        int b = g.Y + p.node[j, 1];
                         if (a < 0 || a > Grid.Grids.GetLength(0) - 1 || b < 0 || b > Grid.Grids.GetLength(1) - 1 || Grid.Grids[a, b] == null || !Grid.Grids[a, b].empty)
                         {
                             isEnable = false;
                             break;
                         }
-                        grids[node] = Grid.Grids[a, b];
+                        grids[j] = Grid.Grids[a, b];
                     }
                     if (isEnable)
                     {
@@ -345,26 +345,26 @@ public class Plan : tk2dUIDragItem
     {
         List<Grid> list = new List<Grid>();
         Global.HexColor color = Global.HexColor.None;
-        bool isSam = true;
+        bool sameColor = true;
         int count = 0;
         int i = 0;
-        int mi = 0;
-        int ma = 0;
+        int cleared = 0;
+        int length = 0;
         Grid[] grids = null;
         for (int x = beg0; x <= end0; x++)
         {
             count = 0;
             // A row's length shrinks by its distance from the middle row. For a board 9 high, row
-            // x=2 has i=2 and ma=7 cells, at columns 2, 4, …, 14.
+            // x=2 has i=2 and a length of 7 cells, at columns 2, 4, …, 14.
             i = Mathf.Abs(Grid.Grids.GetLength(0) / 2 - x);
-            ma = Grid.Grids.GetLength(0) - i;
-            grids = new Grid[ma];
-            isSam = true;
+            length = Grid.Grids.GetLength(0) - i;
+            grids = new Grid[length];
+            sameColor = true;
             // The reference colour is taken from the row's first cell before emptiness is checked.
-            // An empty first cell leaves count below ma, so the colour result is discarded in that
-            // case.
+            // An empty first cell leaves count below length, so the colour result is discarded in
+            // that case.
             color = Grid.Grids[x, i].colorType;
-            for (int y = 0, a = i; y < ma; y++, a += 2)
+            for (int y = 0, a = i; y < length; y++, a += 2)
             {
                 if (a >= 0 && a <= Grid.Grids.GetLength(1) - 1)
                 {
@@ -373,35 +373,35 @@ public class Plan : tk2dUIDragItem
                         grids[count++] = Grid.Grids[x, a];
                         if (Grid.Grids[x, a].colorType != color)
                         {
-                            isSam = false;
+                            sameColor = false;
                         }
                     }
                 }
             }
-            // A line is cleared only when every one of its ma cells is occupied.
-            if (count == ma)
+            // A line is cleared only when every one of its cells is occupied.
+            if (count == length)
             {
                 list.AddRange(grids);
-                // mi counts the lines cleared so far. Each one gets its own sound step and a 0.2 s
-                // stagger.
-                TIMER.Do(Control.PlayAudio(Global.AudioType.row1 + mi), 0.2f * mi);
-                if (isSam)
+                // cleared counts the lines cleared so far. Each one gets its own sound step and a
+                // 0.2 s stagger.
+                TIMER.Do(Control.PlayAudio(Global.AudioType.row1 + cleared), 0.2f * cleared);
+                if (sameColor)
                 {
-                    TIMER.Do(Control.PlayAudio(Global.AudioType.unbelievable), 0.2f * mi);
-                    TIMER.Do(Grid.BombSC(grids), 0.2f * (mi++));
+                    TIMER.Do(Control.PlayAudio(Global.AudioType.unbelievable), 0.2f * cleared);
+                    TIMER.Do(Grid.BombSC(grids), 0.2f * (cleared++));
                 }
                 else
                 {
-					if (mi == 0)
+					if (cleared == 0)
 					{
-						TIMER.Do (Control.PlayAudio (Global.AudioType.good), 0.2f * mi);
-					}else if(mi == 2)
+						TIMER.Do (Control.PlayAudio (Global.AudioType.good), 0.2f * cleared);
+					}else if(cleared == 2)
 					{
 						// The third cleared line's "great" cue plays one slot later than its
 						// clear.
-						TIMER.Do (Control.PlayAudio (Global.AudioType.great), 0.2f * (mi + 1));
+						TIMER.Do (Control.PlayAudio (Global.AudioType.great), 0.2f * (cleared + 1));
 					}
-                    TIMER.Do(Grid.Bomb(grids), 0.2f * (mi++));
+                    TIMER.Do(Grid.Bomb(grids), 0.2f * (cleared++));
                 }
             }
         }
@@ -411,12 +411,12 @@ public class Plan : tk2dUIDragItem
             // i is the distance of this diagonal from the central one, which sets its length.
             // Below the centre the walk starts at row i; at or past it, the walk starts at row 0.
             i = Mathf.Abs(n - (Grid.Grids.GetLength(1) / 2 - Grid.Grids.GetLength(0) / 2)) / 2;
-            ma = Grid.Grids.GetLength(0) - i;
-            grids = new Grid[ma];
+            length = Grid.Grids.GetLength(0) - i;
+            grids = new Grid[length];
             if (n > (Grid.Grids.GetLength(1) / 2 - Grid.Grids.GetLength(0) / 2)) { i = 0; }
-            isSam = true;
+            sameColor = true;
             color = Grid.Grids[i, (n + i)].colorType;
-            for (int x = 0, y = i, a = (n + i); x < ma; x++, y++, a++)
+            for (int x = 0, y = i, a = (n + i); x < length; x++, y++, a++)
             {
                 if (y >= 0 && y <= Grid.Grids.GetLength(0) - 1)
                 {
@@ -427,31 +427,31 @@ public class Plan : tk2dUIDragItem
                             grids[count++] = Grid.Grids[y, a];
                             if (Grid.Grids[y, a].colorType != color)
                             {
-                                isSam = false;
+                                sameColor = false;
                             }
                         }
                     }
                 }
             }
-            if (count == ma)
+            if (count == length)
             {
                 list.AddRange(grids);
-                TIMER.Do(Control.PlayAudio(Global.AudioType.row1 + mi), 0.2f * mi);
-                if (isSam)
+                TIMER.Do(Control.PlayAudio(Global.AudioType.row1 + cleared), 0.2f * cleared);
+                if (sameColor)
                 {
-                    TIMER.Do(Control.PlayAudio(Global.AudioType.unbelievable), 0.2f * mi);
-                    TIMER.Do(Grid.BombSC(grids), 0.2f * (mi++));
+                    TIMER.Do(Control.PlayAudio(Global.AudioType.unbelievable), 0.2f * cleared);
+                    TIMER.Do(Grid.BombSC(grids), 0.2f * (cleared++));
                 }
                 else
                 {
-					if (mi == 0)
+					if (cleared == 0)
 					{
-						TIMER.Do (Control.PlayAudio (Global.AudioType.good), 0.2f * mi);
-					}else if(mi == 2)
+						TIMER.Do (Control.PlayAudio (Global.AudioType.good), 0.2f * cleared);
+					}else if(cleared == 2)
 					{
-						TIMER.Do (Control.PlayAudio (Global.AudioType.great), 0.2f * (mi + 1));
+						TIMER.Do (Control.PlayAudio (Global.AudioType.great), 0.2f * (cleared + 1));
 					}
-                    TIMER.Do(Grid.Bomb(grids), 0.2f * (mi++));
+                    TIMER.Do(Grid.Bomb(grids), 0.2f * (cleared++));
                 }
             }
         }
@@ -460,12 +460,12 @@ public class Plan : tk2dUIDragItem
             count = 0;
             // Mirror of the previous diagonal: column a decreases as row y increases.
             i = Mathf.Abs(n - (Grid.Grids.GetLength(1) / 2 + Grid.Grids.GetLength(0) / 2)) / 2;
-            ma = Grid.Grids.GetLength(0) - i;
-            grids = new Grid[ma];
+            length = Grid.Grids.GetLength(0) - i;
+            grids = new Grid[length];
             if (n < (Grid.Grids.GetLength(1) / 2 + Grid.Grids.GetLength(0) / 2)) { i = 0; }
-            isSam = true;
+            sameColor = true;
             color = Grid.Grids[i, (n - i)].colorType;
-            for (int x = 0, y = i, a = (n - i); x < ma; x++, y++, a--)
+            for (int x = 0, y = i, a = (n - i); x < length; x++, y++, a--)
             {
                 if (y >= 0 && y <= Grid.Grids.GetLength(0) - 1)
                 {
@@ -476,31 +476,31 @@ public class Plan : tk2dUIDragItem
                             grids[count++] = Grid.Grids[y, a];
                             if (Grid.Grids[y, a].colorType != color)
                             {
-                                isSam = false;
+                                sameColor = false;
                             }
                         }
                     }
                 }
             }
-            if (count == ma)
+            if (count == length)
             {
                 list.AddRange(grids);
-                TIMER.Do(Control.PlayAudio(Global.AudioType.row1 + mi), 0.2f * mi);
-                if (isSam)
+                TIMER.Do(Control.PlayAudio(Global.AudioType.row1 + cleared), 0.2f * cleared);
+                if (sameColor)
                 {
-                    TIMER.Do(Control.PlayAudio(Global.AudioType.unbelievable), 0.2f * mi);
-                    TIMER.Do(Grid.BombSC(grids), 0.2f * (mi++));
+                    TIMER.Do(Control.PlayAudio(Global.AudioType.unbelievable), 0.2f * cleared);
+                    TIMER.Do(Grid.BombSC(grids), 0.2f * (cleared++));
                 }
                 else
                 {
-					if (mi == 0)
+					if (cleared == 0)
 					{
-						TIMER.Do (Control.PlayAudio (Global.AudioType.good), 0.2f * mi);
-					}else if(mi == 2)
+						TIMER.Do (Control.PlayAudio (Global.AudioType.good), 0.2f * cleared);
+					}else if(cleared == 2)
 					{
-						TIMER.Do (Control.PlayAudio (Global.AudioType.great), 0.2f * (mi + 1));
+						TIMER.Do (Control.PlayAudio (Global.AudioType.great), 0.2f * (cleared + 1));
 					}
-                    TIMER.Do(Grid.Bomb(grids), 0.2f * (mi++));
+                    TIMER.Do(Grid.Bomb(grids), 0.2f * (cleared++));
                 }
             }
         }
@@ -592,7 +592,7 @@ public class Plan : tk2dUIDragItem
     {
         drag = false;
         // Captured before the slot resets; it becomes the origin of the score popup.
-        Vector3 grid = Icons[0].transform.position - Vector3.forward;
+        Vector3 position = Icons[0].transform.position - Vector3.forward;
         tk2dUIManager.Instance.OnInputUpdate -= OnDrag;
         Sca = new Vector3(0.7f, 0.7f, 1f);
         if (full)
@@ -603,7 +603,7 @@ public class Plan : tk2dUIDragItem
                 XinShou.XS1 = false;
             }
             // Scores 10 points per placed cell.
-            Control.StartCountScore(grid, node.GetLength(0) * 10);
+            Control.StartCountScore(position, node.GetLength(0) * 10);
             TIMER.Do(Control.PlayAudio(Global.AudioType.place));
             for (int j = 0; j < node.GetLength(0); j++)
             {
