@@ -130,7 +130,6 @@ public class Grid : MonoBehaviour {
     }
 
     IEnumerator TimeFill() {
-        Color a = (Color.white - backColor) / 5.0f;
         for (int i = 2; i > 0; i--) {
             Fill(Global.HexBomb);
             yield return new WaitForSeconds(0.15f);

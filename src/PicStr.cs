@@ -107,10 +107,7 @@ public class PicStr
     /// </summary>
     public static PicStr Create()
     {
-        var obj = new GameObject();
-        var str = obj.AddComponent<PicStr>();
-
-        return str;
+        return new GameObject().AddComponent<PicStr>();
     }
 	
 

@@ -44,8 +44,7 @@ public class TIMER{
 
 	public static Coroutine Wait(IEnumerator action,GameObject obj){
 		// The coroutine is tied to obj and stops if obj is destroyed or deactivated.
-		Coroutine timer= obj.AddComponent<TimerCaller>().StartCoroutine(action);
-		return timer;
+		return obj.AddComponent<TimerCaller>().StartCoroutine(action);
 	}
 
 }

@@ -146,18 +146,8 @@ public class XinShou : MonoBehaviour
 
 
 		//解锁全部格子
-		Grid[,] slots = Grid.Grids;
 		// Unlocks every disabled cell before the hammer step so the hammer can target any tile.
-		int m = slots.GetLength(0);
-		int n = slots.GetLength(1);
-		for(int i=0;i<m;i++)
-		{
-			for(int j=0;j<n;j++)
-			{
-				Grid slot = slots[i,j];
-				if(slot != null&&!slot.enable) slot.Enable();
-			}
-		}
+		foreach(Grid g in Grid.Grids) if(g != null && !g.enable) g.Enable();
 
 		ChuiZi.SetActive(true);
 
