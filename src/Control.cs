@@ -945,10 +945,7 @@ public class Control : MonoBehaviour
     /// </summary>
     public static void PassLevel()
     {
-        if (score < thisDevScore)
-        {
-        }
-        else
+        if (score >= thisDevScore)
         {
             Umeng.GA.FinishLevel("level_" + level);
             // A level's target is the triangular number times 500: level 1 is 500, level 2 is

@@ -7,8 +7,6 @@ using UnityEngine;
 public class Egame_sdk : MonoBehaviour {
     private static AndroidJavaObject Context = null;
     private static AndroidJavaObject Egame = null;
-    static AndroidJavaRunnable ch = null;
-    static AndroidJavaRunnable ci = null;
 
     public static void Init() {
         using (AndroidJavaClass jc2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {

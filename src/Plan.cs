@@ -11,7 +11,7 @@ public class Plan : tk2dUIDragItem
     /// Every Plan adds itself in Awake and is never removed, so EnableCount and ShowPlace look at
     /// every slot ever created.
     /// </summary>
-    public static System.Collections.Generic.List<Plan> Plans = new List<Plan>();
+    public static List<Plan> Plans = new List<Plan>();
 
     public GameObject ICON;
 
