@@ -57,7 +57,7 @@ public class Anim : MonoBehaviour {
         // Per-tick step that carries the object from its captured start to x=0,y=0 at its own
         // depth over 1/0.03 ticks; MoveIn divides it by t to fit the requested duration, and
         // MoveOut negates that to head back to the start.
-        speed0 = (Vector3.forward * transform.position.z - startPosition) * 0.03f;
+        speed0 = (Vector3.forward * transform.position.z - startPosition) * Global.FixedTime;
     }
 
     void Start() {
@@ -69,13 +69,13 @@ public class Anim : MonoBehaviour {
     /// </summary>
     IEnumerator Move() {
         while (true) {
-            time -= 0.03f;
+            time -= Global.FixedTime;
 
             if (time > 0) {
 
                 transform.position += speed;
 
-                yield return new WaitForSeconds(0.03f);
+                yield return new WaitForSeconds(Global.FixedTime);
             } else {
                 if (isMove) {
                     transform.position = endPosition;
@@ -130,7 +130,7 @@ public class Anim : MonoBehaviour {
 
         // Dividing by t+0.03 rather than t spreads the distance over one extra tick; e.g. t=0.3
         // gives 10 steps of a eleventh each, and the final snap covers the rest.
-        speed = (position - startPosition) * 0.03f / (t+0.03f);
+        speed = (position - startPosition) * Global.FixedTime / (t+Global.FixedTime);
 
         time = t;
 
@@ -143,13 +143,13 @@ public class Anim : MonoBehaviour {
     IEnumerator duang() {
         while(true) {
             if(duangT1>0) {
-                duangT1-=0.03f;
+                duangT1-=Global.FixedTime;
                 transform.localScale +=duangS1;
-                yield return new WaitForSeconds(0.03f);
+                yield return new WaitForSeconds(Global.FixedTime);
             } else if(duangT2>0) {
-                duangT2-=0.03f;
+                duangT2-=Global.FixedTime;
                 transform.localScale +=duangS2;
-                yield return new WaitForSeconds(0.03f);
+                yield return new WaitForSeconds(Global.FixedTime);
 
             } else {
                 Destroy(this);
@@ -164,8 +164,8 @@ public class Anim : MonoBehaviour {
         duangT2 = t2;
         // Scale grows to mr times its size over t1, then changes by er over t2; t1 and t2 must be
         // non-zero.
-        duangS1 = transform.localScale*(mr-1)/t1*0.03f;
-        duangS2 = transform.localScale*mr*(er-1)/t2*0.03f;
+        duangS1 = transform.localScale*(mr-1)/t1*Global.FixedTime;
+        duangS2 = transform.localScale*mr*(er-1)/t2*Global.FixedTime;
         TIMER.Do( duang());
     }
 
@@ -181,7 +181,7 @@ public class Anim : MonoBehaviour {
             startN += (int)((endN - startN) / rollT*0.05f);
 
             Tag.text = startN.ToString();
-            TIMER.DoAfter(0.03f,Roll);
+            TIMER.DoAfter(Global.FixedTime,Roll);
             rollT-=0.05f;
         } else {
             Tag.text = endN.ToString();
@@ -197,7 +197,7 @@ public class Anim : MonoBehaviour {
         endN = en;
         Tag = tag;
 
-        TIMER.DoAfter(0.03f, Roll);
+        TIMER.DoAfter(Global.FixedTime, Roll);
     }
 
     IEnumerator Fluctuate() {
@@ -214,7 +214,7 @@ public class Anim : MonoBehaviour {
             }
             // Larger vertical offsets bob faster: the lerp factor grows with |dev.y|.
             transform.position = Vector3.Lerp(transform.position, startPos + (Vector3)endDev, (fspeed+2)*0.015f);
-            yield return new WaitForSeconds(0.03f);
+            yield return new WaitForSeconds(Global.FixedTime);
         }
     }
 
@@ -238,7 +238,7 @@ public class Anim : MonoBehaviour {
                 devAng = -devAng;
             }
             transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, devAng), 0.03f);
-            yield return new WaitForSeconds(0.03f);
+            yield return new WaitForSeconds(Global.FixedTime);
         }
     }
 
@@ -273,7 +273,7 @@ public class Anim : MonoBehaviour {
                 if(isDuangIn) {
                     transform.localScale = Vector3.Lerp(transform.localScale,Vector3.one,0.6f);
                     ZheZhao.color = Color.Lerp(ZheZhao.color, new Color(0, 0, 0, 0.88235295f), 0.6f);
-                    yield return new WaitForSeconds(0.03f);
+                    yield return new WaitForSeconds(Global.FixedTime);
 
                 } else {
 
@@ -318,7 +318,7 @@ public class Anim : MonoBehaviour {
                 if (!isDuangIn) {
                     transform.localScale = Vector3.Lerp(transform.localScale, Vector3.zero, 0.6f);
                     ZheZhao.color = Color.Lerp(ZheZhao.color, new Color(0, 0, 0, 0), 0.6f);
-                    yield return new WaitForSeconds(0.03f);
+                    yield return new WaitForSeconds(Global.FixedTime);
 
                 } else {
 

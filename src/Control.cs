@@ -740,7 +740,7 @@ public class Control : MonoBehaviour
                 DuangTag("游戏币不足,无法继续", Vector3.up * 200 + Vector3.back * 6, 1.5f);
                 jixu = false;
                 while (denglibao)
-                    yield return new WaitForSeconds(0.03f);
+                    yield return new WaitForSeconds(Global.FixedTime);
                 Instance.ProtectBoard.SetActive(true);
                 // Coins are checked again after the dialog, so a purchase made in it pays for the
                 // continue. jixu is set back to true only if the continue succeeds, which skips
