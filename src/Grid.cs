@@ -25,13 +25,11 @@ public class Grid : MonoBehaviour {
     public bool enable = true;
     public Global.HexColor colorType;
     tk2dSlicedSprite image;
-    Color backColor;
     Color shadeColor;
     int shadeCount;
 
     void Awake() {
         image = GetComponent<tk2dSlicedSprite>();
-        backColor = image.color;
     }
 
     void Start() {
